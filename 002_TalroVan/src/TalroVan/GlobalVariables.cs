@@ -51,6 +51,8 @@ namespace TalroVan
 
             public static String D_local_Plugin = "";
 
+            public static String OSDirectory = Environment.GetEnvironmentVariable("SystemDrive");
+
         }
     }
 }

@@ -17,7 +17,7 @@ namespace TalroVan
             try
             {
                 string pathroot = Path.GetPathRoot(Environment.CurrentDirectory);
-                using (StreamWriter writer = File.AppendText(GlobalVariables.GVs.OSDirectory + @"\ProgramData\BRIVERIA\TorriNia\RLSSetup.log"))
+                using (StreamWriter writer = File.AppendText(GlobalVariables.G_Variables.OSDirectory + @"\ProgramData\BRIVERIA\TorriNia\RLSSetup.log"))
                 {
                     Log(logstring, writer);
                 }

@@ -16,6 +16,28 @@ namespace TalroVan
         public uint dwThreadId;
     }
 
+    internal struct STARTUPINFO
+    {
+        public uint cb;
+        public String lpReserved;
+        public String lpDesktop;
+        public String lpTitle;
+        public uint dwX;
+        public uint dwY;
+        public uint dwXSize;
+        public uint dwYSize;
+        public uint dwXCountChars;
+        public uint dwYCountChars;
+        public uint dwFillAttribute;
+        public uint dwFlags;
+        public Int16 wShowWindow;
+        public Int16 cbReserved2;
+        public IntPtr lpReserved2;
+        public IntPtr hStdInput;
+        public IntPtr hStdOutput;
+        public IntPtr hStdError;
+    }
+
     internal enum SECURITY_IMPERSONATION_LEVEL
     {
         SecurityAnonymous,
