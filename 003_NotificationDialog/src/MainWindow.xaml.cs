@@ -151,7 +151,7 @@ namespace NotificationDialog
 
         private void okBtn_Click(object sender, RoutedEventArgs e)
         {
-            Process.Start(websidepath);
+            Process.Start(new ProcessStartInfo(websidepath) { UseShellExecute = true });
             System.Windows.Application.Current.Shutdown(exitcode);
             System.Environment.Exit(exitcode);
 
