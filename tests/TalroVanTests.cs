@@ -58,12 +58,13 @@ namespace Tests
             functions.WriteProfile("Product", "Version", "1.0", ini);
             functions.WriteProfile("Update", "Server", "localhost", ini);
             functions.WriteProfile("Product", "Version", "2.0", ini);
+            functions.WriteProfile("Product", "Name", "Tools", ini);
 
             Assert.Equal("2.0", functions.readvaluefromini("product", "VERSION", ini));
             Assert.Equal("localhost", functions.readvaluefromini("Update", "Server", ini));
             Assert.Equal("none", functions.readvaluefromini("Update", "Missing", ini));
             Assert.Equal("none", functions.readvaluefromini("Missing", "Server", ini));
-            Assert.Equal("[Product]\nVersion=2.0\n[Update]\nServer=localhost\n", File.ReadAllText(ini));
+            Assert.Equal("[Product]\nVersion=2.0\nName=Tools\n[Update]\nServer=localhost\n", File.ReadAllText(ini));
 
             byte[] buffer = new byte[256];
             functions.GetAllSection(buffer, buffer.Length, ini);
