@@ -285,8 +285,13 @@ static const char *find_key(const char *text, const char *section, const char *k
         }
         *after = next;
         const char *equals = memchr(start, '=', end - start);
+        if (!equals)
+        {
+            continue;
+        }
         const char *keyEnd = equals;
-        if (equals && (trim(&start, &keyEnd), same(start, keyEnd, key)))
+        trim(&start, &keyEnd);
+        if (same(start, keyEnd, key))
         {
             *value = equals + 1;
             *valueEnd = end;
