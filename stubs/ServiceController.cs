@@ -1,6 +1,8 @@
 // Stand-in for System.ServiceProcess.ServiceController, the client of the Windows service control manager, where
 // the OS is not Windows: the services are a table in this process, each Stopped until Start() makes it Running.
+// Where INSTALLED_SERVICES is set, only the names it lists (comma-separated) are installed; others throw, as on Windows.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace System.ServiceProcess
 {
@@ -15,7 +17,7 @@ namespace System.ServiceProcess
         Paused = 7
     }
 
-    public class ServiceController
+    public class ServiceController : IDisposable
     {
         static readonly Dictionary<string, ServiceControllerStatus> services = new Dictionary<string, ServiceControllerStatus>(StringComparer.OrdinalIgnoreCase);
 
@@ -30,6 +32,7 @@ namespace System.ServiceProcess
         {
             get
             {
+                FindService();
                 lock (services)
                 {
                     return services.TryGetValue(serviceName, out ServiceControllerStatus status) ? status : ServiceControllerStatus.Stopped;
@@ -39,9 +42,23 @@ namespace System.ServiceProcess
 
         public void Start()
         {
+            FindService();
             lock (services)
             {
                 services[serviceName] = ServiceControllerStatus.Running;
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+
+        void FindService()
+        {
+            string installed = Environment.GetEnvironmentVariable("INSTALLED_SERVICES");
+            if (installed != null && !installed.Split(',').Contains(serviceName, StringComparer.OrdinalIgnoreCase))
+            {
+                throw new InvalidOperationException("Service " + serviceName + " was not found on computer '.'.");
             }
         }
     }

@@ -1,12 +1,14 @@
 /*
  * Stand-in for the Windows API that TalroVan imports (Kernel32.dll, Wtsapi32.dll, advapi32.dll, userenv.dll),
  * for systems without it: the console session is this process's session, a user token stands for this
- * process's user, processes start with posix_spawnp, and the profile functions read and write INI files.
+ * process's user (or for the one that CONSOLE_USER names, where set: a name that no user has means no one is
+ * logged on), processes start with posix_spawnp, and the profile functions read and write INI files.
  * The tests' build compiles it once under each file name that the code imports.
  */
 #define _GNU_SOURCE
 #include <ctype.h>
 #include <errno.h>
+#include <pwd.h>
 #include <spawn.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -44,8 +46,15 @@ uint32_t WTSGetActiveConsoleSessionId(void)
 
 BOOL WTSQueryUserToken(uint32_t sessionId, void **token)
 {
+    const char *name = getenv("CONSOLE_USER");
+    struct passwd *user = name ? getpwnam(name) : NULL;
+    if (name && !user)
+    {
+        errno = 1008; /* ERROR_NO_TOKEN */
+        return 0;
+    }
     HANDLE_DATA *h = calloc(1, sizeof *h);
-    h->uid = getuid();
+    h->uid = user ? user->pw_uid : getuid();
     *token = h;
     return 1;
 }
@@ -61,6 +70,12 @@ BOOL DuplicateTokenEx(void *token, uint32_t access, void *attributes, int32_t le
 BOOL CreateEnvironmentBlock(void **environment, void *token, BOOL inherit)
 {
     *environment = environ;
+    return 1;
+}
+
+/* The block is this process's own environment, which stays. */
+BOOL DestroyEnvironmentBlock(void *environment)
+{
     return 1;
 }
 

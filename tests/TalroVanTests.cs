@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using TalroVan;
 using ValdeZo.OnlineUpdate;
@@ -43,10 +44,26 @@ namespace Tests
             Assert.Equal(1, ProcessAsUser.Launch("false"));
         }
 
+        [DllImport("libc")]
+        static extern int setenv(string name, string value, int overwrite);
+
+        [DllImport("libc")]
+        static extern int unsetenv(string name);
+
         [Fact]
-        public void LaunchOfMissingProgramReturnsFileNotFound()
+        public void LaunchFailuresReturnTheirErrorCodes()
         {
             Assert.Equal(2, ProcessAsUser.Launch("no-such-program-here"));
+
+            setenv("CONSOLE_USER", "", 1);
+            try
+            {
+                Assert.Equal(1008, ProcessAsUser.Launch("true"));
+            }
+            finally
+            {
+                unsetenv("CONSOLE_USER");
+            }
         }
 
         [Fact]

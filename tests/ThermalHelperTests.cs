@@ -24,6 +24,10 @@ namespace Tests
             File.WriteAllText(sensor, "51000\n");
             Assert.Equal(0, helper.GetTemperatureData());
             Assert.Equal(510, helper.GetTemperatureData());
+
+            Environment.SetEnvironmentVariable("INSTALLED_SERVICES", "");
+            Assert.Equal(0, new ThermalHelper.ThermalHelper().GetTemperatureData());
+            Environment.SetEnvironmentVariable("INSTALLED_SERVICES", null);
         }
     }
 }

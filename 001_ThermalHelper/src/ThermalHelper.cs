@@ -29,7 +29,13 @@ namespace ThermalHelper
         {
             if (!SC_Ready)
             {
-                SC_Ready = QueryXTUStatus();
+                try
+                {
+                    SC_Ready = QueryXTUStatus();
+                }
+                catch (Exception)
+                {
+                }
                 return 0;
             }
             try
@@ -47,6 +53,7 @@ namespace ThermalHelper
 
         private bool QueryXTUStatus()
         {
+            XTU_SC?.Dispose();
             XTU_SC = new ServiceController("XTU3SERVICE");
             bool retVal = false;
             switch (XTU_SC.Status)

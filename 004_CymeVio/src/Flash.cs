@@ -73,9 +73,10 @@ namespace CymeVio
 
             int return_value = power_is_unsupported;
 
-            var wmi_searcher = new ManagementObjectSearcher("Select * FROM Win32_Battery");
+            using var wmi_searcher = new ManagementObjectSearcher("Select * FROM Win32_Battery");
+            using var wmi_results = wmi_searcher.Get();
 
-            foreach (ManagementObject WmiInstance in wmi_searcher.Get())
+            foreach (ManagementObject WmiInstance in wmi_results)
             {
                 foreach (PropertyData item in WmiInstance.Properties)
                 {

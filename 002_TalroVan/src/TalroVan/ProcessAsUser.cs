@@ -33,7 +33,7 @@ namespace TalroVan
         public static extern UInt32 WTSGetActiveConsoleSessionId();
 
 
-        [DllImport("Wtsapi32.dll", SetLastError = false)]
+        [DllImport("Wtsapi32.dll", SetLastError = true)]
         static extern bool WTSQueryUserToken(UInt32 SessionId, ref IntPtr phToken);
 
         [DllImport("advapi32.dll",  SetLastError = true)]
@@ -41,6 +41,9 @@ namespace TalroVan
 
         [DllImport("userenv.dll",  SetLastError = true)]
         static extern bool CreateEnvironmentBlock(ref IntPtr lpEnvironment, IntPtr hToken, bool bInherit);
+
+        [DllImport("userenv.dll",  SetLastError = true)]
+        static extern bool DestroyEnvironmentBlock(IntPtr lpEnvironment);
 
         [DllImport("advapi32.dll",  SetLastError = true)]
         static extern bool CreateProcessAsUser(IntPtr hToken, String lpApplicationName, String lpCommandLine, IntPtr lpProcessAttributes, IntPtr lpThreadAttributes, bool bInheritHandles, uint dwCreationFlags, IntPtr lpEnvironment, String lpCurrentDirectory, ref STARTUPINFO lpStartupInfo, out PROCESS_INFORMATION lpProcessInformation);
@@ -123,7 +126,7 @@ namespace TalroVan
                 // Get the environment block
                 // Note: this can be NULL if you don't need specific environment variables
                 IntPtr Env = IntPtr.Zero;
-                CreateEnvironmentBlock(ref Env, DuplicatedToken, false);
+                ret = CreateEnvironmentBlock(ref Env, DuplicatedToken, false);
                 if (!ret)
                 {
                     return Marshal.GetLastWin32Error();
@@ -159,7 +162,11 @@ namespace TalroVan
 
                 GetExitCodeProcess(ProcessInfo.hProcess, ref exitcode);
 
+                CloseHandle(ProcessInfo.hThread);
+                CloseHandle(ProcessInfo.hProcess);
+                DestroyEnvironmentBlock(Env);
                 CloseHandle(DuplicatedToken); 
+                CloseHandle(UserToken);
             }
             catch (Exception ex)
             {
