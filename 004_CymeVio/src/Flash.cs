@@ -80,12 +80,12 @@ namespace CymeVio
             {
                 foreach (PropertyData item in WmiInstance.Properties)
                 {
-                    if (string.Format("{0}", item.Name) == "EstimatedChargeRemaining")
+                    if (item.Name == "EstimatedChargeRemaining")
                     {
                         Console.WriteLine("estimate power");
-                        if (int.TryParse(item.Value.ToString(), out int finderint))
+                        if (int.TryParse(item.Value.ToString(), out int charge))
                         {
-                            return_value = finderint;
+                            return_value = charge;
                         }
                     }
                 }
