@@ -117,7 +117,7 @@ namespace TalroVan
 
                 // Get Duplicate Token to Assign System User with Copied Token (USER TOKEN)
                 IntPtr DuplicatedToken = IntPtr.Zero;
-                ret = DuplicateTokenEx(UserToken, MAXIMUM_ALLOWED/*MAXIMUM_ALLOWED= 0x02000000, GENERIC_ALL     = 0x10000000*/, IntPtr.Zero, 1/*SecurityIdentification = 1*/, 1/*TokenPrimary = 1*/, ref DuplicatedToken);
+                ret = DuplicateTokenEx(UserToken, MAXIMUM_ALLOWED/*MAXIMUM_ALLOWED= 0x02000000, GENERIC_ALL     = 0x10000000*/, IntPtr.Zero, (Int32)SECURITY_IMPERSONATION_LEVEL.SecurityIdentification, (Int32)TOKEN_TYPE.TokenPrimary, ref DuplicatedToken);
                 if (!ret)
                 {
                     return Marshal.GetLastWin32Error();
