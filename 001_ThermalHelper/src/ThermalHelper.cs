@@ -42,7 +42,7 @@ namespace ThermalHelper
             {
                 return (int)ocLibrary.MonitoringLib.GetValue(0xA1000001) * 10;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 SC_Ready = false;
                 return 0;

@@ -16,7 +16,6 @@ namespace TalroVan
         {
             try
             {
-                string pathroot = Path.GetPathRoot(Environment.CurrentDirectory);
                 using (StreamWriter writer = File.AppendText(GlobalVariables.G_Variables.OSDirectory + @"\ProgramData\BRIVERIA\TorriNia\RLSSetup.log"))
                 {
                     Log(logstring, writer);
