@@ -33,7 +33,7 @@ namespace TalroVan
             return returnvalue;
         }
 
-        public int OneOackageInstall()
+        public int OnePackageInstall()
         {
             return returnvalue;
         }
